@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Practices.CompositeUI;
-using Velneto.RISr2.Datastore.WebReference.MassScheduling;
 using Velneto.RISr2.Datastore.WebReference.MassScreeningType;
-using Data = Velneto.RISr2.Datastore.WebReference.MassSchedulingFilterGroups.MM_SCREEN_GROUPTableAdapter;
 using System.Data;
 using Velneto.RISr2.Datastore.WebReference.MassSchedulingFilterGroups;
 using Qualerex.CompositeUI.Common;
@@ -59,7 +57,8 @@ namespace MassScheduling.Duplicates
                 return;
             }            
 
-            // Destroy the workitem
+            // The work item finds the view by the title made from this type row
+            wi.ScreeningGroupTypeRow = ScreeningGroupTypeRow;
             wi.CloseForm();
         }
 

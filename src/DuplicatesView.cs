@@ -10,25 +10,13 @@ using Velneto.RISr2.r2Common.Utils;
 using Microsoft.Practices.CompositeUI.WinForms;
 using Infragistics.Win.UltraWinGrid;
 using Velneto.RISr2.r2Common.Controls;
-using Velneto.RISr2.Lib.viewer;
-using Velneto.RISr2.App.Event;
-using Velneto.RISr2.Datastore.WebReference.PickLists.GENSCR;
-using Velneto.RISr2.Datastore.WebReference.MassScheduling;
 using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.r2Common.Controls.LoginSelect;
-using Log4NetMessages;
-using Velneto.RISr2.Datastore.WebReference.MassScheduling.SchedulingTableAdapters;
-using Velneto.RISr2.Datastore.WebReference.Table;
-using Data = Velneto.RISr2.Datastore.WebReference.MassSchedulingFilterGroups.MM_SCREEN_GROUPTableAdapter;
 using Qualerex.CompositeUI.Common;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.UI.Utils;
 using Velneto.RISr2.Datastore.WebReference.MassSchedulingFilterGroups;
 using Velneto.RISr2.Datastore.WebReference.MassScreeningType;
 using Infragistics.Win;
-using Applications.Events;
-using Velneto.RISr2.r2Common.Logging;
-using MassScheduling.Common.FilterGroups;
 
 
 

@@ -7,7 +7,6 @@ using Microsoft.Practices.ObjectBuilder;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.Commands;
 using Microsoft.Practices.CompositeUI.SmartParts;
-using Microsoft.Practices.CompositeUI.Services;
 using Microsoft.Practices.CompositeUI.WinForms;
 using Velneto.RISr2.Lib.LogWriter;
 using Velneto.RISr2.r2Common.WorkItemHelper;

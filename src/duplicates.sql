@@ -1,0 +1,61 @@
+-- The Duplicates module's datastore for SQLite: tables, the duplicates view and sample rows.
+CREATE TABLE MASS_SCREENING_GROUP_TYPE (
+    SCREEN_GROUP_TYPE_KEY INTEGER PRIMARY KEY,
+    DESCRIPTION TEXT NOT NULL,
+    DUPLICATE_VIEW_NAME TEXT NOT NULL);
+
+CREATE TABLE MM_SCREEN_GROUP (
+    SCREEN_GROUP_KEY INTEGER PRIMARY KEY,
+    NAME TEXT NOT NULL,
+    SCREEN_GROUP_TYPE_KEY INTEGER NOT NULL REFERENCES MASS_SCREENING_GROUP_TYPE,
+    LOCKED_BY INTEGER);
+
+CREATE TABLE PERSON (
+    PERSON_KEY INTEGER PRIMARY KEY,
+    NAME TEXT NOT NULL,
+    VIP TEXT NOT NULL DEFAULT 'N');
+
+CREATE TABLE MM_SCREEN_GROUP_PATIENT (
+    SCREEN_GROUP_KEY INTEGER NOT NULL REFERENCES MM_SCREEN_GROUP,
+    PERSON_KEY INTEGER NOT NULL REFERENCES PERSON,
+    SCHEDULED TEXT NOT NULL DEFAULT 'N',
+    PRIMARY KEY (SCREEN_GROUP_KEY, PERSON_KEY));
+
+-- Each patient who stands in more than one group of one screening group type, a line per group.
+CREATE VIEW V_DUPLICATE_PATIENTS AS
+SELECT 0 AS "#", p.NAME AS PATIENT_NAME, g.NAME AS GROUP_NAME, gp.SCHEDULED, p.VIP,
+       g.SCREEN_GROUP_KEY, p.PERSON_KEY, g.SCREEN_GROUP_TYPE_KEY
+FROM MM_SCREEN_GROUP_PATIENT gp
+JOIN MM_SCREEN_GROUP g ON g.SCREEN_GROUP_KEY = gp.SCREEN_GROUP_KEY
+JOIN PERSON p ON p.PERSON_KEY = gp.PERSON_KEY
+WHERE (SELECT COUNT(*) FROM MM_SCREEN_GROUP_PATIENT o
+       JOIN MM_SCREEN_GROUP og ON og.SCREEN_GROUP_KEY = o.SCREEN_GROUP_KEY
+       WHERE o.PERSON_KEY = gp.PERSON_KEY AND og.SCREEN_GROUP_TYPE_KEY = g.SCREEN_GROUP_TYPE_KEY) > 1;
+
+INSERT INTO MASS_SCREENING_GROUP_TYPE VALUES
+    (1, 'Mammography', 'V_DUPLICATE_PATIENTS'),
+    (2, 'Colonoscopy', 'V_DUPLICATE_PATIENTS');
+
+-- Mammography South is locked by user 2, Mammography East by user 1.
+INSERT INTO MM_SCREEN_GROUP VALUES
+    (1, 'Mammography North', 1, NULL),
+    (2, 'Mammography South', 1, 2),
+    (3, 'Mammography East', 1, 1),
+    (4, 'Colonoscopy North', 2, NULL),
+    (5, 'Colonoscopy South', 2, NULL);
+
+INSERT INTO PERSON VALUES
+    (1, 'Anna Levi', 'N'),
+    (2, 'Ben Cohen', 'N'),
+    (3, 'Dina Katz', 'Y'),
+    (4, 'Eli Mor', 'N'),
+    (5, 'Gil Shani', 'N'),
+    (6, 'Noa Bar', 'N');
+
+INSERT INTO MM_SCREEN_GROUP_PATIENT VALUES
+    (1, 1, 'N'), (2, 1, 'Y'),
+    (1, 2, 'N'), (3, 2, 'N'),
+    (1, 3, 'N'), (2, 3, 'N'),
+    (1, 4, 'N'),
+    (2, 5, 'N'), (3, 5, 'N'),
+    (4, 6, 'Y'), (5, 6, 'N');
