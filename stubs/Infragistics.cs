@@ -141,8 +141,8 @@ namespace Infragistics.Win.UltraWinGrid
 
         public void PerformAutoResizeColumns(bool sizeHiddenColumns, PerformAutoSizeType type)
         {
-            grid.View.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
-            grid.FitColumns();
+            foreach (DataGridViewColumn column in grid.View.Columns)
+                grid.AutoResize(column);
         }
     }
 
@@ -173,8 +173,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         public void PerformAutoResize()
         {
-            grid.View.AutoResizeColumn(column.Index, DataGridViewAutoSizeColumnMode.AllCells);
-            grid.FitColumns();
+            grid.AutoResize(column);
         }
     }
 
@@ -445,18 +444,28 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         /// <summary>
-        /// With ResizeAllColumns, scales the visible columns so that together they fill the width.
+        /// Sizes the column to its content, which is kept as its weight when the columns are fitted.
         /// </summary>
-        internal void FitColumns()
+        internal void AutoResize(DataGridViewColumn column)
         {
-            int total = 0;
+            view.AutoResizeColumn(column.Index, DataGridViewAutoSizeColumnMode.AllCells);
+            column.FillWeight = column.Width;
+            FitColumns();
+        }
+
+        /// <summary>
+        /// With ResizeAllColumns, gives the visible columns the whole width, shared by their weights.
+        /// </summary>
+        private void FitColumns()
+        {
+            float total = 0;
             foreach (DataGridViewColumn column in view.Columns)
-                total += column.Visible ? column.Width : 0;
+                total += column.Visible ? column.FillWeight : 0;
             int room = view.ClientSize.Width - SystemInformation.VerticalScrollBarWidth - (view.RowHeadersVisible ? view.RowHeadersWidth : 0);
             if (DisplayLayout.AutoFitStyle == AutoFitStyle.ResizeAllColumns && total > 0 && room > 0)
             {
                 foreach (DataGridViewColumn column in view.Columns)
-                    column.Width = Math.Max(column.MinimumWidth, column.Width * room / total);
+                    column.Width = Math.Max(column.MinimumWidth, (int)(column.FillWeight * room / total));
             }
             AlignFilterLine();
         }

@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolTip;
+using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.r2Common.ControlIntercept;
 
 namespace Velneto.RISr2.Lib.LogWriter
@@ -184,21 +185,28 @@ namespace Velneto.RISr2.Datastore.WebReference
     public class DocumentTogetherGroup : DataSet
     {
     }
-}
 
-namespace Velneto.RISr2.Datastore.WebReference.MassScreeningType
-{
-    public class MASS_SCREENING_GROUP_TYPEDataTable : DataTable
+    /// <summary>
+    /// A data table whose rows are of type TRow, made by TRow's constructor from a row builder.
+    /// </summary>
+    public class TypedDataTable<TRow> : DataTable where TRow : DataRow
     {
         protected override Type GetRowType()
         {
-            return typeof(MASS_SCREENING_GROUP_TYPERow);
+            return typeof(TRow);
         }
 
         protected override DataRow NewRowFromBuilder(DataRowBuilder builder)
         {
-            return new MASS_SCREENING_GROUP_TYPERow(builder);
+            return (DataRow)Activator.CreateInstance(typeof(TRow), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { builder }, null);
         }
+    }
+}
+
+namespace Velneto.RISr2.Datastore.WebReference.MassScreeningType
+{
+    public class MASS_SCREENING_GROUP_TYPEDataTable : TypedDataTable<MASS_SCREENING_GROUP_TYPERow>
+    {
     }
 
     public class MASS_SCREENING_GROUP_TYPERow : DataRow
@@ -226,17 +234,8 @@ namespace Velneto.RISr2.Datastore.WebReference.MassScreeningType
 
 namespace Velneto.RISr2.Datastore.WebReference.MassSchedulingFilterGroups
 {
-    public class MM_SCREEN_GROUPDataTable : DataTable
+    public class MM_SCREEN_GROUPDataTable : TypedDataTable<MM_SCREEN_GROUPRow>
     {
-        protected override Type GetRowType()
-        {
-            return typeof(MM_SCREEN_GROUPRow);
-        }
-
-        protected override DataRow NewRowFromBuilder(DataRowBuilder builder)
-        {
-            return new MM_SCREEN_GROUPRow(builder);
-        }
     }
 
     public class MM_SCREEN_GROUPRow : DataRow
