@@ -55,7 +55,7 @@ namespace MassScheduling.Duplicates.Tests
         public void RemoveIsEnabledOnlyForASelectionWithAnUnscheduledPatient()
         {
             DuplicatesView view = Open("Mammography");
-            Button remove = Find<Button>(view, "btnRemovePatientsFromGroup");
+            Button remove = Find<Button>(view, button => button.Name == "btnRemovePatientsFromGroup");
 
             Assert.False(remove.Enabled);
             Select(view, "Anna Levi", "Mammography South");
@@ -70,7 +70,7 @@ namespace MassScheduling.Duplicates.Tests
             DuplicatesView view = Open("Mammography");
 
             Select(view, "Ben Cohen", "Mammography North");
-            Find<Button>(view, "btnRemovePatientsFromGroup").PerformClick();
+            Find<Button>(view, button => button.Name == "btnRemovePatientsFromGroup").PerformClick();
 
             Assert.Equal(0L, Db("SELECT COUNT(*) FROM MM_SCREEN_GROUP_PATIENT WHERE SCREEN_GROUP_KEY = 1 AND PERSON_KEY = 2"));
             Assert.Equal(DBNull.Value, Db("SELECT LOCKED_BY FROM MM_SCREEN_GROUP WHERE SCREEN_GROUP_KEY = 1"));
@@ -120,7 +120,7 @@ namespace MassScheduling.Duplicates.Tests
             view.Presenter.View = user;
 
             Select(view, "Ben Cohen", "Mammography North");
-            Find<Button>(view, "btnRemovePatientsFromGroup").PerformClick();
+            Find<Button>(view, button => button.Name == "btnRemovePatientsFromGroup").PerformClick();
 
             Assert.Equal(new[] { "Configuration error - duplicates view (V_NO_GROUP) does not contain screen_group_key" }, user.Messages);
             Assert.Equal(11L, Db("SELECT COUNT(*) FROM MM_SCREEN_GROUP_PATIENT"));
@@ -133,7 +133,7 @@ namespace MassScheduling.Duplicates.Tests
             Open("Colonoscopy");
 
             shell.Workspace.SelectedIndex = 0;
-            Find<Button>(mammography, "btnClose").PerformClick();
+            Find<Button>(mammography, button => button.Name == "btnClose").PerformClick();
 
             Assert.Equal(new[] { "Duplicates for screen group type: Colonoscopy" }, shell.Workspace.TabPages.Cast<TabPage>().Select(page => page.Text));
             Assert.Same(mammography, Open("Mammography"));
@@ -206,13 +206,13 @@ namespace MassScheduling.Duplicates.Tests
             return view.Presenter.Duplicates.Rows.Cast<DataRow>().Where(which).ToList();
         }
 
-        private static T Find<T>(Control parent, string name = null) where T : Control
+        private static T Find<T>(Control parent, Func<T, bool> which = null) where T : Control
         {
             foreach (Control child in parent.Controls)
             {
                 T found = child as T;
-                if (found == null || (name != null && found.Name != name))
-                    found = Find<T>(child, name);
+                if (found == null || (which != null && !which(found)))
+                    found = Find<T>(child, which);
                 if (found != null)
                     return found;
             }
@@ -229,7 +229,7 @@ namespace MassScheduling.Duplicates.Tests
             {
                 foreach (Form box in Application.OpenForms.Cast<Form>().Where(form => form.Modal).ToList())
                 {
-                    Button button = box.Controls.OfType<Control>().SelectMany(control => new[] { control }.Concat(control.Controls.Cast<Control>())).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == caption);
+                    Button button = Find<Button>(box, b => b.Text.Replace("&", "") == caption);
                     if (button != null)
                     {
                         timer.Stop();
