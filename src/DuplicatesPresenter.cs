@@ -108,9 +108,9 @@ namespace MassScheduling.Duplicates
         }
 
         /// <summary>
-        /// Returns false only when the user declines the scheduled-patients prompt. Otherwise it
-        /// returns true even if some groups were skipped because another user holds them, and the
-        /// caller then refreshes the list.
+        /// Returns false when the duplicates view has no screen_group_key or the user declines the
+        /// scheduled-patients prompt. Otherwise it returns true even if some groups were skipped
+        /// because another user holds them, and the caller then refreshes the list.
         /// </summary>
         public bool RemovePatientsFromGroups(List<DataRow> rowsToRemove)
         {
@@ -135,7 +135,7 @@ namespace MassScheduling.Duplicates
                     string message = string.Format("Configuration error - duplicates view ({0}) does not contain screen_group_key", ScreeningGroupTypeRow.DUPLICATE_VIEW_NAME);
                     DuplicatesWorkItem.Logger.Error(message);
                     View.UserNotification(message);
-                    break;
+                    return false;
                 }
 
                 decimal screeninGroupKey = decimal.Parse(dr["screen_group_key"].ToString());
@@ -210,10 +210,16 @@ namespace MassScheduling.Duplicates
                     {
                         if (DuplicatesWorkItem.Logger.IsDebugEnabled)
                             DuplicatesWorkItem.Logger.Debug(string.Format("DuplicatesPresenter.RemovePatientsFromGroups(), group is not locked!"));
-                        RemoveDuplicatesFromScreeningGroup(screeningGroup.Key, screeningGroup.Value);
-                        // Only a lock taken by this call is released here, and only after the
-                        // removal has run.
-                        AdminGroupsService.UnLockMassSchedulingGroup(screeningGroup.Key, AdminGroupsService.UserID);
+                        // Only a lock taken by this call is released here, after the removal has
+                        // run or failed.
+                        try
+                        {
+                            RemoveDuplicatesFromScreeningGroup(screeningGroup.Key, screeningGroup.Value);
+                        }
+                        finally
+                        {
+                            AdminGroupsService.UnLockMassSchedulingGroup(screeningGroup.Key, AdminGroupsService.UserID);
+                        }
                     }
                 }
 

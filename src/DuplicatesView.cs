@@ -187,6 +187,8 @@ namespace MassScheduling.Duplicates
             List<DataRow> selectedRows = new List<DataRow>();
             foreach (UltraGridRow row in ugDuplicatesList.Selected.Rows)
             {
+                if (row is UltraGridFilterRow) // The filter row has no data row
+                    continue;
                 DataRow dr = (row.ListObject as DataRowView).Row;
                 selectedRows.Add(dr);
             }
@@ -235,6 +237,8 @@ namespace MassScheduling.Duplicates
             List<DataRow> rowsToRemove = new List<DataRow>();
                 foreach (UltraGridRow row in ugDuplicatesList.Selected.Rows)
             {
+                if (row is UltraGridFilterRow) // The filter row has no data row
+                    continue;
                 DataRow dr = (row.ListObject as DataRowView).Row;
                 rowsToRemove.Add(dr);
             }

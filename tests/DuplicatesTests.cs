@@ -68,14 +68,21 @@ namespace MassScheduling.Duplicates.Tests
         public void RemoveTakesTheSelectedPatientOutOfItsGroupFreesTheLockAndReloads()
         {
             DuplicatesView view = Open("Mammography");
+            Button remove = Find<Button>(view, button => button.Name == "btnRemovePatientsFromGroup");
 
             Select(view, "Ben Cohen", "Mammography North");
-            Find<Button>(view, button => button.Name == "btnRemovePatientsFromGroup").PerformClick();
+            remove.PerformClick();
 
             Assert.Equal(0L, Db("SELECT COUNT(*) FROM MM_SCREEN_GROUP_PATIENT WHERE SCREEN_GROUP_KEY = 1 AND PERSON_KEY = 2"));
             Assert.Equal(DBNull.Value, Db("SELECT LOCKED_BY FROM MM_SCREEN_GROUP WHERE SCREEN_GROUP_KEY = 1"));
             Assert.Equal(new[] { 1, 2, 3, 4 }, Numbers(view));
             Assert.DoesNotContain(Visible(view), row => (string)row.Cells["PATIENT_NAME"].Value == "Ben Cohen");
+
+            // A removal that the datastore refuses still frees the lock it took.
+            Db("CREATE TRIGGER REFUSE BEFORE DELETE ON MM_SCREEN_GROUP_PATIENT BEGIN SELECT RAISE(ABORT, 'refused'); END");
+            Select(view, "Anna Levi", "Mammography North");
+            Assert.ThrowsAny<Exception>(() => remove.PerformClick());
+            Assert.Equal(DBNull.Value, Db("SELECT LOCKED_BY FROM MM_SCREEN_GROUP WHERE SCREEN_GROUP_KEY = 1"));
         }
 
         [Fact]
