@@ -138,16 +138,16 @@ namespace MassScheduling.Duplicates
                     return false;
                 }
 
-                decimal screeninGroupKey = decimal.Parse(dr["screen_group_key"].ToString());
+                decimal screeningGroupKey = decimal.Parse(dr["screen_group_key"].ToString());
                 decimal patientKey = decimal.Parse(dr["person_key"].ToString());
                 
                 // A group key is added the first time it is seen. Later rows for the same key go
                 // onto the same list.
-                if (!screeningGroupToPatients.ContainsKey(screeninGroupKey))
+                if (!screeningGroupToPatients.ContainsKey(screeningGroupKey))
                 {
-                    screeningGroupToPatients[screeninGroupKey] = new List<DataRow>();
+                    screeningGroupToPatients[screeningGroupKey] = new List<DataRow>();
                 }
-                screeningGroupToPatients[screeninGroupKey].Add(dr);
+                screeningGroupToPatients[screeningGroupKey].Add(dr);
 
             }
 

@@ -54,7 +54,7 @@ namespace MassScheduling.Duplicates
             set { parentWorkItem = value; }
         }
 
-        public string Tilte
+        public string Title
         {
             get
             {
@@ -248,7 +248,7 @@ namespace MassScheduling.Duplicates
         }
         }
 
-        public void RepreshData()
+        public void RefreshData()
         {
             this.RefreshList();
         }

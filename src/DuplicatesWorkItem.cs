@@ -21,12 +21,12 @@ namespace MassScheduling.Duplicates
     {
         private const string viewName = "Screening Group Schedule Details:";
 
-        private IDuplicatesData mDataBuilder;
+        private IDuplicatesData mDataService;
         [ServiceDependency]
-        public IDuplicatesData DataBuilder
+        public IDuplicatesData DataService
         {
-            get { return mDataBuilder; }
-            set { mDataBuilder = value; }
+            get { return mDataService; }
+            set { mDataService = value; }
         }
         #region workitem startup
         protected override void OnRunStarted()
@@ -87,7 +87,7 @@ namespace MassScheduling.Duplicates
             }
 
             // Data is reloaded on every open, so reusing a tab still shows current duplicates.
-            duplicatesView.RepreshData();
+            duplicatesView.RefreshData();
             duplicatesView.Presenter.View = duplicatesView;
             Workspaces[WorkspaceNames.PrimaryWorkspace].Show(duplicatesView);
         }
