@@ -198,7 +198,7 @@ namespace MassScheduling.Duplicates
             // selection.
             if (((scheduledPatientsCount == selectedRows.Count))
                 ||
-                ((ugDuplicatesList.Selected.Rows.Count == 1) && ((ugDuplicatesList.Selected.Rows[0] as UltraGridRow) is UltraGridFilterRow))) // One of the rows is the filter rule
+                ((ugDuplicatesList.Selected.Rows.Count == 1) && (ugDuplicatesList.Selected.Rows[0] is UltraGridFilterRow))) // One of the rows is the filter rule
             {// All selected rows are scheduled
                 enableRemoveButton = false;
             }

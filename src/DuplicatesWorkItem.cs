@@ -105,18 +105,17 @@ namespace MassScheduling.Duplicates
 
             // A row that is not a screening group type row yields a title with an empty
             // description, so all such rows map to the same tab and item ID.
-            string tabTitle = string.Format(Velneto.RISr2.r2Common.ControlIntercept.GUIIntercept.ApplyTranslation("Duplicates for screen group type: {0}"), screeningGroupTypeRow == null ? string.Empty : screeningGroupTypeRow.DESCRIPTION);
-            return tabTitle;
+            return string.Format(Velneto.RISr2.r2Common.ControlIntercept.GUIIntercept.ApplyTranslation("Duplicates for screen group type: {0}"), screeningGroupTypeRow == null ? string.Empty : screeningGroupTypeRow.DESCRIPTION);
         }
         public void CloseForm()
         {
             //find the relevant tab and close it 
-            string TabTitle = GetTabTitle(this.ScreeningGroupTypeRow as DataRow);
-            if (Logger.IsDebugEnabled) Logger.Debug(string.Format("DuplicatesWorkItem.CloseForm() with title = {0}", TabTitle));
+            string tabTitle = GetTabTitle(this.ScreeningGroupTypeRow);
+            if (Logger.IsDebugEnabled) Logger.Debug(string.Format("DuplicatesWorkItem.CloseForm() with title = {0}", tabTitle));
 
             // The lookup only matches if ScreeningGroupTypeRow gives the same title the view was
             // created with.
-            DuplicatesView duplicatesViewToClose = Items.Get<DuplicatesView>(TabTitle);
+            DuplicatesView duplicatesViewToClose = Items.Get<DuplicatesView>(tabTitle);
 
             Workspaces[WorkspaceNames.PrimaryWorkspace].Close(duplicatesViewToClose);
         }
