@@ -194,11 +194,9 @@ namespace MassScheduling.Duplicates
             }
 
             int scheduledPatientsCount = Presenter.ScheduledPatientsCount(selectedRows);
-            // With nothing selected, both counts are 0, so this branch also covers the empty
-            // selection.
-            if (((scheduledPatientsCount == selectedRows.Count))
-                ||
-                ((ugDuplicatesList.Selected.Rows.Count == 1) && (ugDuplicatesList.Selected.Rows[0] is UltraGridFilterRow))) // One of the rows is the filter rule
+            // With nothing selected, or only the skipped filter row, both counts are 0, so this
+            // branch also covers those selections.
+            if (scheduledPatientsCount == selectedRows.Count)
             {// All selected rows are scheduled
                 enableRemoveButton = false;
             }
